@@ -16,6 +16,10 @@ namespace B_Core
 		DoDouble = 2, //2
 		Split = 3, //3
 		Error = 4,
+		Dealer = 5,
+		Player = 6,
+		Split_L = 7,
+		Split_R = 8,
 	}
 
 } // eof namespace

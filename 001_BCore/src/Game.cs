@@ -18,7 +18,7 @@ namespace B_Core
 
         public string m_strLog = null;
 
-        public enum InGame { PLAYER, PLAYER_SPLIT_R, PLAYER_SPLIT_L, _ERROR }
+        public enum InGame { PLAYER, PLAYER_SPLIT_R, PLAYER_SPLIT_L, _ERROR, GameOver }
 
         public Game()
         {

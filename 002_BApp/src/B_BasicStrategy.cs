@@ -24,7 +24,7 @@ namespace B_App
         public Cmp_ProbDis m_cmp;
         public Cmp_ProbDis m_cmpStay, m_cmpHit;
         public Cmp_ProbDis m_cmpDouble, m_cmpSplit;
-        public ActPl m_action = ActPl._invalid;
+        public ActPl m_action = ActPl.Error;
 
         //
         //	--- basic methods ...
@@ -53,11 +53,11 @@ namespace B_App
 
             probs.Sort(Cmp_ProbDis.CompareTwo);
             m_cmp = probs[probs.Count - 1];
-            m_action = ActPl._invalid;
-            if (m_cmpStay == m_cmp) { m_action = ActPl.stay30; }
-            if (m_cmpHit == m_cmp) { m_action = ActPl.hit30; }
-            if (m_cmpDouble == m_cmp) { m_action = ActPl.double30; }
-            if (m_cmpSplit == m_cmp) { m_action = ActPl.split30; }
+            m_action = ActPl.Error;
+            if (m_cmpStay == m_cmp) { m_action = ActPl.Stay; }
+            if (m_cmpHit == m_cmp) { m_action = ActPl.Hit; }
+            if (m_cmpDouble == m_cmp) { m_action = ActPl.DoDouble; }
+            if (m_cmpSplit == m_cmp) { m_action = ActPl.Split; }
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace B_App
         //
         private bool ReadCalcProb()
         {
-            Rules rules = new Rules(Rules.GameType.SingleHand);
+            Rules rules = new Rules(Rules.GameType.MicroGaming_1);
             CalcProb_V01 calcProb = new CalcProb_V01(rules);
             if (!CalcProb_V01.ReadFromFile(ref calcProb)) { return false; }
             m_calcProb = calcProb;

@@ -229,7 +229,7 @@ namespace B_App
                 m_tol.m_cardsPlayer        == null) return false;
 
             Cards cardsP = null, cardsP2 = null;
-            Game.InGame inGame = Game.InGame.Player;
+            Game.InGame inGame = Game.InGame.PLAYER;
 
             if (m_tol.m_cardsPlayer != null)
             { 
@@ -237,7 +237,7 @@ namespace B_App
 
                 cardsP = m_tol.m_cardsPlayer;
                 cardsP2 = null;
-                inGame = Game.InGame.Player;
+                inGame = Game.InGame.PLAYER;
             }
             else
             {
@@ -247,7 +247,7 @@ namespace B_App
                     
                     cardsP = m_tol.m_cardsPlayer_SplitL;
                     cardsP2 = null;
-                    inGame = Game.InGame.Split_L;
+                    inGame = Game.InGame.PLAYER_SPLIT_L;
                 }
                 else
                 {
@@ -260,13 +260,13 @@ namespace B_App
                     {
                         cardsP = m_tol.m_cardsPlayer_SplitL;
                         cardsP2 = m_tol.m_cardsPlayer_SplitR;
-                        inGame = Game.InGame.Split_L;
+                        inGame = Game.InGame.PLAYER_SPLIT_L;
                     }
                     else // L is single, R is full
                     {
                         cardsP = m_tol.m_cardsPlayer_SplitR;
                         cardsP2 = m_tol.m_cardsPlayer_SplitL;
-                        inGame = Game.InGame.Split_R;
+                        inGame = Game.InGame.PLAYER_SPLIT_R;
                     }
                 }
             }

@@ -11,13 +11,11 @@ using System;
 
 using B_Core;
 
-using B_CasList;
-
 namespace B_App
 {
   public class Game_TestOrListen
   {
-    public ActPl m_action = ActPl.None;
+    public ActPl m_action = ActPl.Error;
 
     public Cards m_cardsDealer = null;
     public Cards m_cardsPlayer = null;
@@ -190,7 +188,7 @@ namespace B_App
       {
         return false;
       }
-      if ((m_game.m_ingame == Game.InGame.Newgame) && (m_game.m_cardsPlayer.Count() == 2))
+      if ((m_game.m_ingame == Game.InGame.PLAYER) && (m_game.m_cardsPlayer.Count() == 2))
       {
         return true;
       }
@@ -200,8 +198,8 @@ namespace B_App
     private ActPl CalcBestAction_LowL()
     {
       // Clears the last action and comparisons first, so each early exit (no game, game over, bad
-      // cards) leaves None and nulls rather than stale values.
-      m_action = ActPl.None;
+      // cards) leaves Error and nulls rather than stale values.
+      m_action = ActPl.Error;
 
       m_cmpStay = null;
       m_cmpHit = null;
@@ -210,17 +208,17 @@ namespace B_App
 
       if (m_game == null)
       {
-        return ActPl.None;
+        return ActPl.Error;
       }
 
       if (m_game.m_ingame == Game.InGame.GameOver)
       {
-        return ActPl.None;
+        return ActPl.Error;
       }
 
       if (!m_game.CardsOK())
       {
-        return ActPl.None;
+        return ActPl.Error;
       }
 
       if (CanUse_spa())
@@ -242,7 +240,7 @@ namespace B_App
         m_disPlayer = new ProbDis_Player(m_game.m_rules, m_game.m_cardsPlayer, m_game.m_cards2Hit, m_game.m_cardsDealer);
         // Outside a new game the hand is treated as a split hand: no further split, and doubling
         // only when the rules' m_bDAS flag is set.
-        if (m_game.m_ingame != Game.InGame.Newgame)
+        if (m_game.m_ingame != Game.InGame.PLAYER)
         {
           m_disPlayer.m_bSplitAllowed = false;
           if (!m_game.m_rules.m_bDAS)
