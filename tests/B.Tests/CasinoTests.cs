@@ -21,12 +21,14 @@ namespace B.Tests
 
         public Casino()
         {
-            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(GlobalFunc.GetAppDir(), "Casino.exe") + "\" \"" + m_strTitle + "\"");
+            ProcessStartInfo psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Casino.exe") + "\" \"" + m_strTitle + "\"");
             psi.UseShellExecute = false;
             psi.RedirectStandardInput = true;
             psi.RedirectStandardOutput = true;
+            psi.RedirectStandardError = true;
             m_process = Process.Start(psi);
             m_strLastLine = m_process.StandardOutput.ReadLine();
+            if (m_strLastLine == null) throw new InvalidOperationException(m_process.StandardError.ReadToEnd());
             for (int i = 0; i < 100 && HWND_Mng.GetBJWnd(m_strTitle) == null; i++) Thread.Sleep(100);
             Thread.Sleep(1000);
         }
@@ -128,8 +130,8 @@ namespace B.Tests
                 if (strLine.StartsWith("Hit"))
                 {
                     AssertReadAndAdvised(listener, strLine);
+                    casino.Do("stand");
                 }
-                casino.Do("stand");
                 Assert.Equal(ActPl.Error, listener.Listen());
                 Assert.Equal(Game.InGame.GameOver, listener.GetTOL().m_game.m_ingame);
             }
