@@ -29,8 +29,22 @@ namespace B.Tests
             m_process = Process.Start(psi);
             m_strLastLine = m_process.StandardOutput.ReadLine();
             if (m_strLastLine == null) throw new InvalidOperationException(m_process.StandardError.ReadToEnd());
-            for (int i = 0; i < 100 && HWND_Mng.GetBJWnd(m_strTitle) == null; i++) Thread.Sleep(100);
             Thread.Sleep(1000);
+            Find();
+        }
+
+        /// <summary>
+        /// The window as HWND_Mng finds it by title, waiting up to ten seconds for it to show.
+        /// </summary>
+        public HWND_Mng Find()
+        {
+            HWND_Mng hwndMng = HWND_Mng.GetBJWnd(m_strTitle);
+            for (int i = 0; i < 100 && hwndMng == null; i++)
+            {
+                Thread.Sleep(100);
+                hwndMng = HWND_Mng.GetBJWnd(m_strTitle);
+            }
+            return hwndMng;
         }
 
         /// <summary>
@@ -61,7 +75,7 @@ namespace B.Tests
             using (Casino casino = new Casino())
             {
                 Assert.Null(HWND_Mng.GetBJWnd("No Such Casino Title"));
-                HWND_Mng hwndMng = HWND_Mng.GetBJWnd(casino.m_strTitle);
+                HWND_Mng hwndMng = casino.Find();
                 Assert.NotNull(hwndMng);
                 Assert.Equal(new Size(1041, 798), hwndMng.GetWinSize());
                 Assert.Equal(1.0f, hwndMng.GetRelSize());
@@ -121,7 +135,7 @@ namespace B.Tests
         {
             using (Casino casino = new Casino())
             {
-                GameListener listener = new GameListener(HWND_Mng.GetBJWnd(casino.m_strTitle), SavedPlayerActions.LoadActions(GlobalConst.c_typeGame));
+                GameListener listener = new GameListener(casino.Find(), SavedPlayerActions.LoadActions(GlobalConst.c_typeGame));
                 Assert.Null(listener.Init());
                 Assert.Equal(new Point(535, 739), listener.GetPosRDH());
 
@@ -142,7 +156,7 @@ namespace B.Tests
         {
             using (Casino casino = new Casino())
             {
-                HWND_Mng hwndMng = HWND_Mng.GetBJWnd(casino.m_strTitle);
+                HWND_Mng hwndMng = casino.Find();
                 hwndMng.DefaultPos();
                 Thread.Sleep(1000);
                 GameListener listener = new GameListener(hwndMng, null);
@@ -157,10 +171,10 @@ namespace B.Tests
             using (Casino casino = new Casino())
             {
                 casino.Do("deal");
-                GameListener listener = new GameListener(HWND_Mng.GetBJWnd(casino.m_strTitle), null);
+                GameListener listener = new GameListener(casino.Find(), null);
                 Assert.Equal(B_App_Strings.STR_GameListener_02, listener.Init());
                 casino.Do("stand");
-                listener = new GameListener(HWND_Mng.GetBJWnd(casino.m_strTitle), null);
+                listener = new GameListener(casino.Find(), null);
                 Assert.Equal(B_App_Strings.STR_GameListener_03, listener.Init());
             }
         }

@@ -123,8 +123,19 @@ namespace B.Tests
             worker.WorkerReportsProgress = true;
             worker.WorkerSupportsCancellation = true;
             worker.DoWork += ((IECAsyncWorker)calc).bwAsync_DoWork;
-            worker.RunWorkerAsync();
-            while (worker.IsBusy) Thread.Sleep(200);
+            // Two threads, as the progress dialog runs it with GlobalConst.cMT set, halve the run.
+            GlobalConst.cMT = true;
+            GlobalConst.cCPU_Count = 2;
+            try
+            {
+                worker.RunWorkerAsync();
+                while (worker.IsBusy) Thread.Sleep(200);
+            }
+            finally
+            {
+                GlobalConst.cMT = false;
+                GlobalConst.cCPU_Count = 1;
+            }
 
             Assert.Equal(1183, calc.m_listPCases.Count);
             int nFrq = 0;
