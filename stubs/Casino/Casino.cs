@@ -97,14 +97,6 @@ namespace Casino
             m_buttStand.Bounds = new Rectangle(Width * 3 / 4 + 80, Height - 80, 70, 25);
         }
 
-        private void DrawCentered(Graphics g, string strFile, Point center, Size size)
-        {
-            using (Bitmap bmp = new Bitmap(Path.Combine(m_strImgDir, strFile)))
-            {
-                g.DrawImage(bmp, new Rectangle(center.X - size.Width / 2, center.Y - size.Height / 2, size.Width, size.Height));
-            }
-        }
-
         private void DrawCentered(Graphics g, string strFile, Point center)
         {
             using (Bitmap bmp = new Bitmap(Path.Combine(m_strImgDir, strFile)))
