@@ -25,11 +25,6 @@ namespace B_App
             return m_tol;
         }
 
-        private static Point Add(Point p, Point delta)
-        {
-            return new Point(p.X + delta.X, p.Y + delta.Y);
-        }
-
         /// <summary>
         /// Whether the check image is found in its crop of the screen, at the unscaled offset from
         /// the Rebet/Deal/Hit point.
@@ -37,7 +32,7 @@ namespace B_App
         private bool CheckFound(Bitmap bmpScreen, Bitmap bmpCheck, Point posDelta)
         {
             Rectangle rect = new Rectangle();
-            using (Bitmap bmp = CopyBitmap(bmpScreen, GetRect(Add(m_posRDH, posDelta), m_sizeCheck_def_s)))
+            using (Bitmap bmp = CopyBitmap(bmpScreen, GetRect(m_posRDH + new Size(posDelta), m_sizeCheck_def_s)))
             {
                 return GetPos(bmp, bmpCheck, ref rect, cMinSimilarity);
             }
@@ -84,8 +79,8 @@ namespace B_App
                 }
             }
 
-            m_posDealer = Add(m_posRDH, m_posDealerDelta);
-            m_posPlayer = Add(m_posRDH, m_posPlayerDelta);
+            m_posDealer = m_posRDH + new Size(m_posDealerDelta);
+            m_posPlayer = m_posRDH + new Size(m_posPlayerDelta);
             return null;
         }
 
@@ -142,10 +137,13 @@ namespace B_App
                 for (int k = 0; ; k++)
                 {
                     Point pos = new Point(m_posPlayer.X + k * posP2PDelta.X, m_posPlayer.Y + k * posP2PDelta.Y);
-                    Rectangle part = GetRect(pos, m_sizePlayer);
                     float fRed = 0.0f, fBlack = 0.0f;
-                    int nRed = BestMatch(bmpScreen, part, m_bmpPlayer_r, cMinSimilarityPl, ref fRed);
-                    int nBlack = BestMatch(bmpScreen, part, m_bmpPlayer_b, cMinSimilarityPl, ref fBlack);
+                    int nRed, nBlack;
+                    using (Bitmap bmpPart = CopyBitmap(bmpScreen, GetRect(pos, m_sizePlayer)))
+                    {
+                        nRed = BestMatch(bmpPart, m_bmpPlayer_r, cMinSimilarityPl, ref fRed);
+                        nBlack = BestMatch(bmpPart, m_bmpPlayer_b, cMinSimilarityPl, ref fBlack);
+                    }
                     if (nRed < 0 && nBlack < 0) break;
 
                     bool bRed = (nRed >= 0) && (nBlack < 0 || fRed >= fBlack);
