@@ -318,8 +318,8 @@ namespace B_Core
             m_dWin += pCase.m_cmp.WinChance() * pCase.m_nFrq;
         }
         /// <summary>
-        /// ShowDialog blocks until the worker ends. After a cancel the totals may be partial or
-        /// zero; 0.0 / 0 yields NaN, not an exception.
+        /// ShowDialog returns when the worker ends, or at once on Cancel. A run that failed or did
+        /// not count every case keeps the saved file and the log and shows no result.
         /// </summary>
         public void CalcIt_ProgressDlg()
         {
@@ -328,6 +328,8 @@ namespace B_Core
             ProgressForm progressForm = new ProgressForm(this);
             progressForm.ShowDialog();
             string strCalcTime = GlobalFunc.StopWatch_Stop_Str();
+            if (!m_bWorkOK || (m_nCountCases != m_nCountAllCases))
+                return;
 
             m_dWinChance = m_dWin / m_nCountMoney;
 
@@ -538,7 +540,7 @@ namespace B_Core
             string strAppDir = GlobalFunc.GetAppDir();
             string fullpathFileName = Path.Combine(strAppDir, m_strFileName);
             FileStream fs
-                = new FileStream(fullpathFileName, FileMode.OpenOrCreate, FileAccess.Write);
+                = new FileStream(fullpathFileName, FileMode.Create, FileAccess.Write);
             try
             {
                 BinaryFormatter formatter = new BinaryFormatter();
@@ -566,12 +568,13 @@ namespace B_Core
 
             try
             {
-                FileStream fs
-                    = new FileStream(fullpathFileName, FileMode.Open, FileAccess.Read);
-
-                BinaryFormatter formatter = new BinaryFormatter();
-                calcProb.m_listPCases = (List<ProbCase>)formatter.Deserialize(fs);
-                fs.Close();
+                using (FileStream fs
+                    = new FileStream(fullpathFileName, FileMode.Open, FileAccess.Read))
+                {
+                    BinaryFormatter formatter = new BinaryFormatter();
+                    calcProb.m_listPCases = (List<ProbCase>)formatter.Deserialize(fs);
+                    fs.Close();
+                }
             }
             catch (Exception ex)
             {

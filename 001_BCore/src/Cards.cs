@@ -50,21 +50,22 @@ namespace B_Core
         public static bool cUseRNGCrypto = false;
 
         /// <summary>
-        /// NumSides is clamped to 1..255 before the modulo. Example: for 52 cards the result is the
-        /// value modulo 52, in 0..51. A new provider is created on every call.
+        /// NumSides is raised to at least 1 before the modulo. Example: for 52 cards the result is
+        /// the unsigned value modulo 52, in 0..51. A new provider is created and disposed on every
+        /// call.
         /// </summary>
         public static int RNGCryptoIdx(int NumSides)
         {
             if (NumSides < 1) NumSides = 1;
-            if (NumSides > 255) NumSides = 255;
             //
             byte[] randomNumber = new byte[4];
-            System.Security.Cryptography.RNGCryptoServiceProvider rndGen = 
-                new System.Security.Cryptography.RNGCryptoServiceProvider();
-            rndGen.GetBytes(randomNumber);
-            Int32 randomValue = BitConverter.ToInt32(randomNumber, 0);
-            randomValue = Math.Abs(randomValue);
-            return (randomValue % NumSides);
+            using (System.Security.Cryptography.RNGCryptoServiceProvider rndGen =
+                new System.Security.Cryptography.RNGCryptoServiceProvider())
+            {
+                rndGen.GetBytes(randomNumber);
+            }
+            UInt32 randomValue = BitConverter.ToUInt32(randomNumber, 0);
+            return (int)(randomValue % (UInt32)NumSides);
         }//RNGCryptoIdx
 
         private static System.Random sRandNum = null;

@@ -418,6 +418,7 @@ namespace B_Core
                         str2Write += "Player : ";
                         str2Write += cardsPlayer.GetCardsInfoStr(false, false);
                         str2Write += "\r\n";
+                        WriteToLogFile(str2Write, true);
                     }
 
                     return true;

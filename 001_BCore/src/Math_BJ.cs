@@ -22,14 +22,16 @@ namespace B_Core
         }
 
         /// <summary>
-        /// Computes n choose r as the falling product n*(n-1)*...*(n-r+1) divided by r!. For
-        /// example, (5, 2) gives 20 / 2 = 10. Returns -1 when n &lt; 2, r &lt; 1 or r &gt; n.
+        /// Computes n choose r from the falling product n*(n-1)*...*(n-r+1), divided by 1, 2, ..., r
+        /// step by step, so each step is a whole C(n, k) and (52, 13) does not overflow. For
+        /// example, (5, 2) gives 5 / 1 = 5, then 5 * 4 / 2 = 10. Returns -1 when n &lt; 2, r &lt; 1
+        /// or r &gt; n.
         /// </summary>
         public static long CombinationsNoRep(long n, long r)
         {
             long r_ret = -1;
             long r_temp = 0;
-            long r_fact = -1;
+            long r_fact = 0;
 
             if (n < 2)
                 return r_ret;
@@ -45,10 +47,8 @@ namespace B_Core
 
             for (; r_temp > n - r; r_temp--)
             {
-                r_ret *= r_temp;
+                r_ret = r_ret * r_temp / ++r_fact;
             }
-            r_fact = factorial(r);
-            r_ret = r_ret / r_fact;
 
             return r_ret;
          }

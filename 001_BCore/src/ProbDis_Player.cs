@@ -110,8 +110,8 @@ namespace B_Core
                 cardsMy.Add(card);
 
                 ProbDis_Player_LowL pd = CreateNew_PDP(m_rules, cardsMy, cards2Hit, m_cardsDealer, m_bInSplit);
-                Cmp_ProbDis cmpChild = pd.GetBestAct_LowL();
-                cmpHit.Add(cmpChild, m_dProbDis[i]);
+                Cmp_ProbDis cmpChild = ChildOrDouble(pd, pd.GetBestAct_LowL());
+                cmpHit.Add(cmpChild, m_dProbDis[i] * cmpChild.m_dFactor);
             }//for i
             // A bust adds the fixed result (1, 0, 0), weighted by the bust chance.
             if (m_dProbDis[0] > 0d)
@@ -119,6 +119,7 @@ namespace B_Core
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
                 cmpHit.Add(cmpBust, m_dProbDis[0]);//62
             }//62
+            cmpHit = PerStake(cmpHit);
             if (!cmpStay.IsValid())
             {
                 MessageBox.Show("(!cmpStay.IsValid())");
@@ -213,9 +214,38 @@ namespace B_Core
         }//
 
         /// <summary>
+        /// With m_bDAS a split hand of one card may double on its second card. pd is that two-card
+        /// child and cmpChild its best of stay and hit; the double, with factor 2 for its second
+        /// unit, is returned when it wins more.
+        /// </summary>
+        protected Cmp_ProbDis ChildOrDouble(ProbDis_Player_LowL pd, Cmp_ProbDis cmpChild)
+        {
+            if (!m_bInSplit || (m_countMyCards != 1) || !m_bDoubleAllowed) return cmpChild;
+            if (pd.GetDoubleAct() == null) return cmpChild;
+            pd.m_cmpDouble.m_dFactor = 2;
+            if (pd.m_cmpDouble > cmpChild) return pd.m_cmpDouble;
+            return cmpChild;
+        }//ChildOrDouble
+
+        /// <summary>
+        /// The hit branches were added weighted by their stakes, so after ChildOrDouble the shares
+        /// sum to the mean stake. They become shares per unit staked, and the mean stake becomes
+        /// m_dFactor.
+        /// </summary>
+        protected Cmp_ProbDis PerStake(Cmp_ProbDis cmpHit)
+        {
+            if (!m_bInSplit || (m_countMyCards != 1) || !m_bDoubleAllowed) return cmpHit;
+            double dStake = cmpHit.Dealer() + cmpHit.Push() + cmpHit.Player();
+            Cmp_ProbDis cmpPerStake = new Cmp_ProbDis(0, 0, 0);
+            cmpPerStake.Add(cmpHit, 1 / dStake);
+            cmpPerStake.m_dFactor = dStake;
+            return cmpPerStake;
+        }//PerStake
+
+        /// <summary>
         /// Only one hand is built, from the first card of the pair, and evaluated; SelectBestAction
-        /// later gives the result a factor of 2. Re-splitting is switched off, and doubling after
-        /// the split follows m_bDAS.
+        /// later doubles the result's factor, for the two hands. Re-splitting is switched off, and
+        /// doubling after the split follows m_bDAS.
         /// </summary>
         protected Cmp_ProbDis GetSplitAct()
         {
@@ -249,8 +279,8 @@ namespace B_Core
         }//GetSplitAct
 
         /// <summary>
-        /// CompareTwo sorts ascending, so the last entry is the best. Double and split get factor 2
-        /// on every call. An empty list leaves m_actionBest unchanged.
+        /// CompareTwo sorts ascending, so the last entry is the best. Double gets factor 2 and split
+        /// doubles the stake of its hand on every call. An empty list leaves m_actionBest unchanged.
         /// </summary>
         protected void SelectBestAction()
         {
@@ -264,7 +294,7 @@ namespace B_Core
             }//if
             if (m_cmpSplit != null)
             {
-                m_cmpSplit.m_dFactor = 2;
+                m_cmpSplit.m_dFactor *= 2;
                 daList.Add(m_cmpSplit);
             }//if
             if (daList.Count <= 0) return;
@@ -453,8 +483,8 @@ namespace B_Core
                     cardsMy, cards2Hit, m_threadsBestAct[nArrayIdx].m_pdpMain.m_cardsDealer);
                 // The child keeps the root's split flag, as in the single-thread path.
                 pd.m_bInSplit = m_threadsBestAct[nArrayIdx].m_pdpMain.m_bInSplit;
-                Cmp_ProbDis cmpChild = pd.GetBestAct_LowL();
-                m_threadsBestAct[nArrayIdx].m_cmpProbDis.Add(cmpChild, m_threadsBestAct[nArrayIdx].m_pdpMain.m_dProbDis[i]);
+                Cmp_ProbDis cmpChild = m_threadsBestAct[nArrayIdx].m_pdpMain.ChildOrDouble(pd, pd.GetBestAct_LowL());
+                m_threadsBestAct[nArrayIdx].m_cmpProbDis.Add(cmpChild, m_threadsBestAct[nArrayIdx].m_pdpMain.m_dProbDis[i] * cmpChild.m_dFactor);
                 //
             }//for i
         }//BestActThreadFunc
@@ -472,6 +502,7 @@ namespace B_Core
             Cards cardsDealer = new Cards(m_cardsDealer);
             interim.m_pdpMain = new ProbDis_Player(rls, cardsMy, cards2Hit, cardsDealer);
             interim.m_pdpMain.m_bInSplit = m_bInSplit;
+            interim.m_pdpMain.m_bDoubleAllowed = m_bDoubleAllowed;
             if (!interim.m_pdpMain.CalcDistribution())
             {
                 return false;
@@ -533,6 +564,7 @@ namespace B_Core
                     }//if
                 }//for i
             }//while
+            cmpHit = PerStake(cmpHit);
             if (!cmpStay.IsValid())
             {
                 MessageBox.Show("(!cmpStay.IsValid())");

@@ -482,10 +482,11 @@ namespace B_App
         {
             try
             {
-                Bitmap bmpA = AF_ETM_GS.GetGrayScale(sourceImage);
-                Bitmap bmpB = AF_ETM_GS.GetGrayScale(templateImage);
-
-                return Similarity_GS_LowL(bmpA, bmpB);
+                using (Bitmap bmpA = AF_ETM_GS.GetGrayScale(sourceImage))
+                using (Bitmap bmpB = AF_ETM_GS.GetGrayScale(templateImage))
+                {
+                    return Similarity_GS_LowL(bmpA, bmpB);
+                }
             }
             catch (Exception ex)
             {
@@ -706,7 +707,7 @@ namespace B_App
         {
             string strBmpDictFileName = GetBmpDictFileName();
 
-            FileStream fileStr = new FileStream(strBmpDictFileName, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fileStr = new FileStream(strBmpDictFileName, FileMode.Create, FileAccess.Write);
             try
             {
                 System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter

@@ -338,13 +338,15 @@ namespace B_App
                 }
                 RecalcAll(ct);
             }
+            form.Dispose();
 
             return true;
         }
 
         /// <summary>
-        /// Clears all hands, then builds a two-card player hand and a one-card dealer hand by
-        /// value. An unfound value returns false and leaves the hands built up to that point.
+        /// Clears all hands and the game, then builds a two-card player hand and a one-card dealer
+        /// hand by value. An unfound value returns false, with no game, and leaves the hands built
+        /// up to that point.
         /// BasicValidation and CardsValidation are skipped because the cards already come from the
         /// shoe.
         /// </summary>
@@ -354,6 +356,7 @@ namespace B_App
             m_tol.m_cardsPlayer = null;
             m_tol.m_cardsPlayer_SplitL = null;
             m_tol.m_cardsPlayer_SplitR = null;
+            m_tol.m_game = null;
 
             Card card = null;
             Rules rules = new Rules();

@@ -72,6 +72,36 @@ namespace B.Tests
         }
 
         [Fact]
+        public void DoubleAfterSplitRaisesTheSplitValue()
+        {
+            ProbDis_Player noDas = Hands.Player(8, 8, 6);
+            Assert.Equal(ActPl.Split, noDas.GetBestAction());
+            bool bMT = GlobalConst.cMT;
+            int nCPU = GlobalConst.cCPU_Count;
+            double dSingle = 0;
+            try
+            {
+                foreach (bool bThreads in new bool[] { false, true })
+                {
+                    GlobalConst.cMT = bThreads;
+                    GlobalConst.cCPU_Count = 2;
+                    ProbDis_Player das = Hands.Player(8, 8, 6);
+                    das.m_rules.m_bDAS = true;
+                    Assert.Equal(ActPl.Split, das.GetBestAction());
+                    Assert.True(das.m_cmpSplit.WinChance() > noDas.m_cmpSplit.WinChance() + 0.01);
+                    Assert.True(das.m_cmpSplit.IsValid());
+                    if (bThreads) Assert.Equal(dSingle, das.m_cmpSplit.WinChance(), 10);
+                    dSingle = das.m_cmpSplit.WinChance();
+                }
+            }
+            finally
+            {
+                GlobalConst.cMT = bMT;
+                GlobalConst.cCPU_Count = nCPU;
+            }
+        }
+
+        [Fact]
         public void BlackjackStaysAndPaysTheBlackjackOdd()
         {
             ProbDis_Player pdp = Hands.Player(11, 13, 6);
@@ -181,6 +211,11 @@ namespace B.Tests
             Assert.Contains("Random-Test : 52000", str);
             Assert.Contains("\r\n52 ", str);
             Assert.DoesNotContain("\r\n53 ", str);
+
+            // Six decks in crypto mode: every one of the 312 positions can be drawn.
+            int nMax = 0;
+            for (int i = 0; i < 3000; i++) nMax = Math.Max(nMax, Cards.RNGCryptoIdx(312));
+            Assert.InRange(nMax, 255, 311);
         }
 
         [Fact]
