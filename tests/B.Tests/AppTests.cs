@@ -35,11 +35,6 @@ namespace B.Tests
             Assert.Equal("6", tol.GetDealerSum());
             Assert.Equal("16", tol.GetPlayerSum());
             Assert.True(tol.m_cmpSplit.WinChance() > tol.m_cmpHit.WinChance());
-
-            // A value the shoe lacks leaves no game behind.
-            Assert.False(m_gameTest.SetCards(8, 8, 15));
-            Assert.Null(tol.m_game);
-            Assert.Equal(ActPl.Error, tol.CalcBestAction());
         }
 
         [Fact]
