@@ -214,13 +214,21 @@ namespace B_Core
         }//
 
         /// <summary>
+        /// True for a split hand of one card that may double on its second card (m_bDAS).
+        /// </summary>
+        private bool DoublesSecondCard()
+        {
+            return m_bInSplit && (m_countMyCards == 1) && m_bDoubleAllowed;
+        }//DoublesSecondCard
+
+        /// <summary>
         /// With m_bDAS a split hand of one card may double on its second card. pd is that two-card
         /// child and cmpChild its best of stay and hit; the double, with factor 2 for its second
         /// unit, is returned when it wins more.
         /// </summary>
         protected Cmp_ProbDis ChildOrDouble(ProbDis_Player_LowL pd, Cmp_ProbDis cmpChild)
         {
-            if (!m_bInSplit || (m_countMyCards != 1) || !m_bDoubleAllowed) return cmpChild;
+            if (!DoublesSecondCard()) return cmpChild;
             if (pd.GetDoubleAct() == null) return cmpChild;
             pd.m_cmpDouble.m_dFactor = 2;
             if (pd.m_cmpDouble > cmpChild) return pd.m_cmpDouble;
@@ -234,7 +242,7 @@ namespace B_Core
         /// </summary>
         protected Cmp_ProbDis PerStake(Cmp_ProbDis cmpHit)
         {
-            if (!m_bInSplit || (m_countMyCards != 1) || !m_bDoubleAllowed) return cmpHit;
+            if (!DoublesSecondCard()) return cmpHit;
             double dStake = cmpHit.Dealer() + cmpHit.Push() + cmpHit.Player();
             Cmp_ProbDis cmpPerStake = new Cmp_ProbDis(0, 0, 0);
             cmpPerStake.Add(cmpHit, 1 / dStake);
