@@ -93,11 +93,11 @@ namespace B_Core
         /// </summary>
         protected bool CardCountOK_LowL(Cards cardsPlayer_S)
         {
-            int r_n = 0;
+            int nCountPlayer_S = 0;
             if (cardsPlayer_S != null)
-	            r_n = cardsPlayer_S.Count();
+	            nCountPlayer_S = cardsPlayer_S.Count();
 
-            if (52 * m_rules.GetDecksCount() != m_cardsPlayer.Count() + r_n + m_cards2Hit.Count() + m_cardsDealer.Count())
+            if (52 * m_rules.GetDecksCount() != m_cardsPlayer.Count() + nCountPlayer_S + m_cards2Hit.Count() + m_cardsDealer.Count())
             {
                 return false;
             }

@@ -276,7 +276,7 @@ namespace B_Core
         /// <summary>
         /// The dealer draws until CalcSumMyCards reaches 17 or more.
         /// </summary>
-        private void GoDiealer()
+        private void GoDealer()
         {
             int n_Sum_Dealer = ProbDis_LowL.CalcSumMyCards(m_cardsDealer);
             while (17 > n_Sum_Dealer)
@@ -502,7 +502,7 @@ namespace B_Core
 
 
             // The dealer plays only after the player piles are final and draws from the same shoe.
-            GoDiealer();
+            GoDealer();
             
             CardCountOK(false, cardsPlayer_S, true, true);
 
@@ -581,23 +581,21 @@ namespace B_Core
 
             for (int i = 0; i < nMaxHands; i++)
             {
-                double dWinAll_Temp = dWinAll;
-                double dMoneyAll_Temp = dMoneyAll;
-                dWinLos = GoOne(ref dMoney, dWinAll_Temp, dMoneyAll_Temp);
+                dWinLos = GoOne(ref dMoney, dMoneyAll, dWinAll);
 
-                // From here dWinAll holds the total staked and dMoneyAll the net result. The day,
-                // minimum and chain figures all follow dMoneyAll.
-                dWinAll += dMoney;
-                dMoneyAll += dWinLos;
+                // From here dMoneyAll holds the total staked and dWinAll the net result. The day,
+                // minimum and chain figures all follow dWinAll.
+                dMoneyAll += dMoney;
+                dWinAll += dWinLos;
 
-                if (dMoneyAll < dAllTimeMin)
+                if (dWinAll < dAllTimeMin)
                 {
-                    dAllTimeMin = dMoneyAll;
+                    dAllTimeMin = dWinAll;
                 }
 
                 // Day Min2 checks the result since day start after every hand. Day Min checks it
                 // only at day end.
-                double dDayWin = dMoneyAll - dWinAll_Old;
+                double dDayWin = dWinAll - dWinAll_Old;
                 if (dDayMin2 > dDayWin)
                 {
                     dDayMin2 = dDayWin;
@@ -605,14 +603,14 @@ namespace B_Core
 
                 if ((i + 1) % nAnz2Print == 0)
                 {
-                    str2Print = GetInfo(dWinAll, dMoneyAll, i);
+                    str2Print = GetInfo(dMoneyAll, dWinAll, i);
                     WriteToLogFile(str2Print, true);
                 }
 
                 if ((i + 1) % cHandsPerDay == 0)
                 {
                     nDays++;
-                    double dDayWin_Temp = dMoneyAll - dWinAll_Old;
+                    double dDayWin_Temp = dWinAll - dWinAll_Old;
                     if (dDayMin > dDayWin_Temp)
                     {
                         dDayMin = dDayWin_Temp;
@@ -634,7 +632,7 @@ namespace B_Core
                     str2Print = "";
                     str2Print += "----------------------------------------------------------------\r\n";
                     str2Print += nDays.ToString() + ". Day Win : ";
-                    str2Print += String.Format("{0,3:0.00}", dMoneyAll - dWinAll_Old);
+                    str2Print += String.Format("{0,3:0.00}", dWinAll - dWinAll_Old);
                     str2Print += " / Day Min: ";
                     str2Print += String.Format("{0,3:0.00}", dDayMin);
                     str2Print += " / Day Min2: ";
@@ -658,12 +656,12 @@ namespace B_Core
                     WriteToLogFile(str2Print, false);
                     // The day baseline moves only at day end, so a partial last day counts in Day
                     // Min2 but not in Day Min.
-                    dWinAll_Old = dMoneyAll;
+                    dWinAll_Old = dWinAll;
                 }
 
             }
 
-            str2Print = GetInfo(dWinAll, dMoneyAll, nMaxHands - 1);
+            str2Print = GetInfo(dMoneyAll, dWinAll, nMaxHands - 1);
             WriteToLogFile(str2Print, true);
 
             str2Print = "-- End -- \r\n" + "UseRNGCrypto=" + Cards.cUseRNGCrypto.ToString() + " \r\n";

@@ -149,11 +149,11 @@ namespace B_App
             else
             {
                 Cards cards = null;
-                int nLowSum = 0, nUpSum = 0; bool bSoft = false; int nOptimumSum = 0;
+                int nCountCards = 0, nCountA = 0; bool bSoft = false; int nOptimumSum = 0;
                 cards = new Cards();
                 cards.Add(probCase.m_cards[0]);
                 cards.Add(probCase.m_cards[1]);
-                ProbDis_LowL.CalcSumMyCards_(cards, ref nLowSum, ref nUpSum, ref bSoft, ref nOptimumSum);
+                ProbDis_LowL.CalcSumMyCards_(cards, ref nCountCards, ref nCountA, ref bSoft, ref nOptimumSum);
                 if (bSoft)
                 {
                     key = string.Format("s_{0:00}_{1:00}", nOptimumSum, probCase.m_cards[2].m_valueBJ);

@@ -143,17 +143,17 @@ namespace B_App
     }
 
     /// <summary>
-    /// Only the soft flag and total are kept; the ace and ten counts the helper fills in are
+    /// Only the soft flag and total are kept; the card and ace counts the helper fills in are
     /// dropped.
     /// </summary>
     public void CalcPlayerCardsSum(Cards cardsPlayer)
     {
-      int n1 = -1;
-      int n10 = -1;
+      int nCountCards = -1;
+      int nCountA = -1;
 
       bool bSoftHand = false;
       int nSum = -1;
-      ProbDis_LowL.CalcSumMyCards_(cardsPlayer, ref n1, ref n10, ref bSoftHand, ref nSum);
+      ProbDis_LowL.CalcSumMyCards_(cardsPlayer, ref nCountCards, ref nCountA, ref bSoftHand, ref nSum);
 
       m_bPlayerSoftHand = bSoftHand;
       m_nPlayerSum = nSum;

@@ -70,7 +70,7 @@ namespace B_App
       }
       else
       {
-        bool bTryMore = false;
+        bool bWinXP = false;
         // Only NT-family systems with major version 5 and minor version 1 or more take the XP
         // frame widths; every other system falls through to the branch below.
         if ((System.Environment.OSVersion.Platform >= PlatformID.Win32NT) && (System.Environment.OSVersion.Version.Major >= 5))
@@ -82,11 +82,11 @@ namespace B_App
               m_sizeBJWin_Def.Width = cXSize_Def + cXSize_FrameL_XP + cXSize_FrameR_XP;
               m_nXSize_FrameL = cXSize_FrameL_XP;
               m_nXSize_FrameR = cXSize_FrameR_XP;
-              bTryMore = true;
+              bWinXP = true;
             }
           }
         }
-        if (!bTryMore)
+        if (!bWinXP)
         {
           // Anything other than XP gets the W7 frame width plus one on each side, giving a default
           // width of 9 + 819 + 9 = 837.
