@@ -64,8 +64,7 @@ namespace B_Core
                 strFileName += "_ST";
             strFileName += ".csv";
             string strAppDir = GlobalFunc.GetAppDir();
-            string fullpathFileName = Path.Combine(strAppDir, strFileName);
-            return fullpathFileName;
+            return Path.Combine(strAppDir, strFileName);
         }
         /// <summary>
         /// Writes at most nMaxIdx cases as semicolon-separated ASCII and replaces any existing
@@ -432,7 +431,7 @@ namespace B_Core
                         Convert.ToInt32((nCountCases) * (100.0 / nCountCasesMax))
                         );
                 }
-                worker.ReportProgress((100));
+                worker.ReportProgress(100);
                 bRC = true;
             }
             m_bWorkOK = bRC;
@@ -491,7 +490,7 @@ namespace B_Core
 
             string strSimLog = "";
             double[] disDev = new double[m_listPCases.Count];
-            double dCountSum = (double)GetAllCount();
+            double dCountSum = GetAllCount();
             int idx = -1;
             double dCheckSum = 0;
             double dAbsDeviation = 0;
@@ -501,8 +500,8 @@ namespace B_Core
                 // x is the expected share and y the observed share. Both sum to 1, so the
                 // check-sum stays near zero, and the absolute sum measures the fit. An nrGames of
                 // zero makes y NaN.
-                double x = ((double)probCase.m_nFrq / dCountSum);
-                double y = ((double)probCase.m_nCount_Test / nrGames);
+                double x = probCase.m_nFrq / dCountSum;
+                double y = (double)probCase.m_nCount_Test / nrGames;
                 disDev[idx] = x - y;
                 dCheckSum += disDev[idx];
                 dAbsDeviation += Math.Abs(disDev[idx]);
@@ -578,7 +577,7 @@ namespace B_Core
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return false;
             }
 

@@ -409,8 +409,7 @@ namespace B_Core
             strBottom += cUseRNGCrypto.ToString();
             strBottom += "\r\n";
             //
-            str = strBottom + str;
-            return str;
+            return strBottom + str;
         }//
         
     }//class Cards

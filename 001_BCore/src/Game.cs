@@ -169,8 +169,7 @@ namespace B_Core
         
         protected Cards Split()
         {
-            Cards cardsSplit = Split_LowL(m_cardsPlayer);
-            return cardsSplit;
+            return Split_LowL(m_cardsPlayer);
         }
 
         private void AddDealedCards2Log()

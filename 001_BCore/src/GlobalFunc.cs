@@ -24,9 +24,8 @@ namespace B_Core
         /// </summary>
         public static string StopWatch_Str(TimeSpan ts)
         {
-            string elapsedTime = String.Format("{0:00}:{1:00}:{2:00}.{3:000}",
+            return String.Format("{0:00}:{1:00}:{2:00}.{3:000}",
                 ts.Hours, ts.Minutes, ts.Seconds, ts.Milliseconds);
-            return elapsedTime;
         }
 
         /// <summary>
@@ -35,14 +34,12 @@ namespace B_Core
         public static string StopWatch_Stop_Str()
         {
             cStopWatch.Stop();
-            TimeSpan ts = cStopWatch.Elapsed;
-            return StopWatch_Str(ts);
+            return StopWatch_Str(cStopWatch.Elapsed);
         }
 
         public static void StopWatch_Stop_MB()
         {
-            string s = StopWatch_Stop_Str();
-            MessageBox.Show(s);
+            MessageBox.Show(StopWatch_Stop_Str());
 
         }//StopWatch_Stop_MB
 

@@ -260,9 +260,7 @@ namespace B_Core
                 , ref bSoftHandTMP
                 , ref sumMyCardsTMP
                 );
-            int nRC = GetSumCmpValue_(countMyCardsTMP, sumMyCardsTMP, bInSplit);
-
-            return nRC;
+            return GetSumCmpValue_(countMyCardsTMP, sumMyCardsTMP, bInSplit);
         }
         private void CalcSumMyCards()
         {
@@ -317,9 +315,7 @@ namespace B_Core
             this.ResetProbDis();
             for (int i = 2; i < ProbDis_LowL.cCardDisCount; i += 1)
             {
-                double tmp1 = this.m_disCards2Hit[i]; // int
-                double tmp2 = (double)this.m_countCards2Hit;
-                double dPropab_value = tmp1 / tmp2;
+                double dPropab_value = (double)this.m_disCards2Hit[i] / this.m_countCards2Hit;
                 int value = i;
                 // With an 11 already in hand, a drawn 11 counts 1.
                 if (this.m_countA > 0)

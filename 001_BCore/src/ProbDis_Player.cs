@@ -461,7 +461,6 @@ namespace B_Core
             int i = -1;
             m_threadsBestAct[nArrayIdx].m_cmpProbDis = new Cmp_ProbDis(0, 0, 0);
             bool bValueChecked = false;
-            int nNr = -1;
             for (i = 2; i <= 21; i++)
             {
                 if (m_threadsBestAct[nArrayIdx].m_pdpMain.m_dProbDis[i] <= 0) continue;
@@ -474,7 +473,6 @@ namespace B_Core
                         bValueChecked = true;
                     }//if
                 }//lock
-                nNr++;
                 //
                 if (!bValueChecked) continue;
                 int valueBJ = m_threadsBestAct[nArrayIdx].m_pdpMain.GetValueBJ(i);

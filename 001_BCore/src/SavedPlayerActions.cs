@@ -34,9 +34,7 @@ namespace B_Core
                 nKey_PP = p2 * 10000 + p1 * 100;
             }
 
-            int nKey = nKey_PP + d1;
-
-            return nKey;
+            return nKey_PP + d1;
         }
 
         public ProbCase GetSavedAction_ProbCase(Rules.GameType type, Cards cardsPlayer, Cards cards2Hit, Cards cardsDealer)
@@ -58,8 +56,7 @@ namespace B_Core
             int nKey = SavedPlayerActions.BuildDictKey(cardsPlayer.m_listCards[0].m_value,cardsPlayer.m_listCards[1].m_value,cardsDealer.m_listCards[0].m_value);
             if (m_dictSA_ProbCase.ContainsKey(nKey))
             {
-                ProbCase pc = m_dictSA_ProbCase[nKey];
-                return pc;
+                return m_dictSA_ProbCase[nKey];
             }
 
 

@@ -132,7 +132,7 @@ namespace B_App
             }
             catch (Exception E)
             {
-                System.Windows.Forms.MessageBox.Show(E.Message.ToString());
+                System.Windows.Forms.MessageBox.Show(E.Message);
             }
         }
 
@@ -173,10 +173,7 @@ namespace B_App
         /// </summary>
         private double Add(double dMain, int nFrqMain, double d2Add, int nFrq2Add)
         {
-            double sumAdd = 0;
-            sumAdd = (dMain * nFrqMain + d2Add * nFrq2Add) / (nFrqMain + nFrq2Add);
-
-            return sumAdd;
+            return (dMain * nFrqMain + d2Add * nFrq2Add) / (nFrqMain + nFrq2Add);
         }
 
         /// <summary>

@@ -304,13 +304,11 @@ namespace B_App
         /// </summary>
         public static string GetImgDir()
         {
-            string strImgDir = @"C:\Temp\B_App\B_Img\";
             string strAppDir = GetAppDir();
             strAppDir = Path.Combine(strAppDir, "B_Img");
             strAppDir += "\\";
 
-            strImgDir = strAppDir;
-            return strImgDir;
+            return strAppDir;
         }
 
         /// <summary>
@@ -404,9 +402,7 @@ namespace B_App
         {
             Point lt = new Point(center.X - size.Width / 2, center.Y - size.Height / 2);
 
-            Rectangle r = new Rectangle(lt, size);
-
-            return r;
+            return new Rectangle(lt, size);
         }
 
         /// <summary>
@@ -490,7 +486,7 @@ namespace B_App
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message.ToString());
+                MessageBox.Show(ex.Message);
                 return 0.0f;
             }
         }
@@ -693,9 +689,7 @@ namespace B_App
         public static string GetBmpDictFileName()
         {
             string strBmpDictFileDir = GetAppDir();
-            string strBmpDictFileName = Path.Combine(strBmpDictFileDir, m_strBmpDictFileName);
-
-            return strBmpDictFileName;
+            return Path.Combine(strBmpDictFileDir, m_strBmpDictFileName);
         }
 
         /// <summary>
@@ -917,7 +911,7 @@ namespace B_App
             {
                 s = string.Format("y_p_{0}_s.bmp", i);
 
-                m_bmpPlayer_sum[i] = GetBmp(s); ;
+                m_bmpPlayer_sum[i] = GetBmp(s);
                 if (m_bmpPlayer_sum[i] == null)
                 {
                     return false;

@@ -93,9 +93,7 @@ namespace B_App
         public static string ToString(ActPl action)
         {
             GameTest.ChangeType ct = ConvertIt(action);
-            string sct = ToString(ct);
-
-            return sct;
+            return ToString(ct);
         }
 
 

@@ -262,8 +262,7 @@ namespace B_App
     }
     public ActPl CalcBestAction()
     {
-      ActPl act = CalcBestAction_LowL();
-      return act;
+      return CalcBestAction_LowL();
     }
   }
 }

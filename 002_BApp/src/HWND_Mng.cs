@@ -317,15 +317,14 @@ namespace B_App
     {
       Size size = GetWinSize();
       // Removes the frame widths in use, e.g. 837 - (9 + 9) = 819.
-      int nXSize = size.Width - (m_nXSize_FrameL + m_nXSize_FrameR);
-      return nXSize;
+      return size.Width - (m_nXSize_FrameL + m_nXSize_FrameR);
     }
     public float GetRelSize()
     {
       int nXSize = GetXSize();
       // Scale against the 1023-pixel reference, capped at 1.0: a content width of 819 gives about
       // 0.8006, and 1200 gives 1.0.
-      float fRel = ((float)nXSize) / ((float)cXSize_100ptc);  // 1023;
+      float fRel = (float)nXSize / cXSize_100ptc;
 
       if (fRel > 1.0f)
       {
