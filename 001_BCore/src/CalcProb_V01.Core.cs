@@ -223,11 +223,11 @@ namespace B_Core
             m_listPCases = new List<ProbCase>();
             
             int nCount = 0;
-            for (int i = 0; i < 13; ++i)
+            for (int i = 0; i < Cards.cValueCount; ++i)
             {
-                for (int j = i; j < 13; ++j)
+                for (int j = i; j < Cards.cValueCount; ++j)
                 {
-                    for (int k = 0; k < 13; ++k)
+                    for (int k = 0; k < Cards.cValueCount; ++k)
                     {
                         Card cardP1 = new Card();
                         FillCard(cardP1, i + 2, CardSuit.Herz);

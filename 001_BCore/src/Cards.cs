@@ -363,7 +363,7 @@ namespace B_Core
         /// </summary>
         public static string TestCardsRnd(int nMax)
         {
-            int cnt = 52;            
+            int cnt = CardsCountInOneDeck();            
             int i = 0;
             Cards cardsDeck = new Cards(1);
             int idx = 0;

@@ -89,7 +89,7 @@ namespace B_Core
 		{
 			if (GlobalConst.m_bWithValidation == false)
 				return true;
-			if (Math.Abs(1.0 - (m_dDealer + m_dPush + m_dPlayer)) < 0.000001)
+			if (Math.Abs(1.0 - (m_dDealer + m_dPush + m_dPlayer)) < ProbDis_LowL.cMaxDiff)
 				return true;
 			return false;
 		}

@@ -97,7 +97,7 @@ namespace B_Core
             if (cardsPlayer_S != null)
 	            nCountPlayer_S = cardsPlayer_S.Count();
 
-            if (52 * m_rules.GetDecksCount() != m_cardsPlayer.Count() + nCountPlayer_S + m_cards2Hit.Count() + m_cardsDealer.Count())
+            if (Cards.CardsCountInOneDeck() * m_rules.GetDecksCount() != m_cardsPlayer.Count() + nCountPlayer_S + m_cards2Hit.Count() + m_cardsDealer.Count())
             {
                 return false;
             }
@@ -184,7 +184,7 @@ namespace B_Core
         /// </summary>
         public bool CardsOK()
         {
-            int n_chk = m_rules.GetDecksCount() * 52;
+            int n_chk = m_rules.GetDecksCount() * Cards.CardsCountInOneDeck();
             int n = 0;
 
             if (m_cardsPlayer != null)

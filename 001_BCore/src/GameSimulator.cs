@@ -132,7 +132,7 @@ namespace B_Core
                 return;
             }
 
-            if(m_listCheck.Count >= 30000*2)
+            if(m_listCheck.Count >= cHandsPerMonth*2)
                 return;
 
 

@@ -287,14 +287,14 @@ namespace B_Core
             if (this.m_sumMyCards > 21)
             {
                 this.m_bBust = true;
-                this.m_dProbDis[0] = 1;
+                this.m_dProbDis[ProbDis_LowL.cBustPos] = 1;
             }
             else if (this.m_sumMyCards == 21)
             {
                 if (this.m_countMyCards == 2)
                 {
                     this.m_bBlackJack = true;
-                    this.m_dProbDis[1] = 1;
+                    this.m_dProbDis[ProbDis_LowL.cBJPos] = 1;
                 }
                 else
                 {
@@ -333,7 +333,7 @@ namespace B_Core
                         // 16.
                         int value2 = this.m_sumMyCards + value - 10;
                         if(value2 > 21)
-                            this.m_dProbDis[0] += dPropab_value;
+                            this.m_dProbDis[ProbDis_LowL.cBustPos] += dPropab_value;
                         else
                             this.m_dProbDis[value2] += dPropab_value;
                     }
@@ -342,13 +342,13 @@ namespace B_Core
                         // A drawn 11 on a hard hand counts 1 instead: hard 15 plus it gives 16.
                         int value2 = this.m_sumMyCards + value - 10;
                         if (value2 > 21)
-                            this.m_dProbDis[0] += dPropab_value;
+                            this.m_dProbDis[ProbDis_LowL.cBustPos] += dPropab_value;
                         else
                             this.m_dProbDis[value2] += dPropab_value;
                     }
                     else
                     {
-                        this.m_dProbDis[0] += dPropab_value;
+                        this.m_dProbDis[ProbDis_LowL.cBustPos] += dPropab_value;
                     }
                 }
                 // Player Only. NOT Dealer!
@@ -448,12 +448,12 @@ namespace B_Core
             this.ResetDis();
             this.CalcAll();
             this.m_bBust = false;
-            if (this.m_dProbDis[0] == 1.0)
+            if (this.m_dProbDis[ProbDis_LowL.cBustPos] == 1.0)
             {
                 this.m_bBust = true;
             }
             this.m_bBlackJack = false;
-            if (this.m_dProbDis[1] == 1.0)
+            if (this.m_dProbDis[ProbDis_LowL.cBJPos] == 1.0)
             {
                 this.m_bBlackJack = true;
             }

@@ -114,10 +114,10 @@ namespace B_Core
                 cmpHit.Add(cmpChild, m_dProbDis[i] * cmpChild.m_dFactor);
             }//for i
             // A bust adds the fixed result (1, 0, 0), weighted by the bust chance.
-            if (m_dProbDis[0] > 0d)
+            if (m_dProbDis[cBustPos] > 0d)
             {//62
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
-                cmpHit.Add(cmpBust, m_dProbDis[0]);//62
+                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);//62
             }//62
             cmpHit = PerStake(cmpHit);
             if (!cmpStay.IsValid())
@@ -191,10 +191,10 @@ namespace B_Core
                 Cmp_ProbDis cmpChild = pd.GetCmpStay(false);
                 cmpHit.Add(cmpChild, m_dProbDis[i]);
             }//for i
-            if (m_dProbDis[0] > 0d)
+            if (m_dProbDis[cBustPos] > 0d)
             {//62
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
-                cmpHit.Add(cmpBust, m_dProbDis[0]);//62
+                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);//62
             }//62
             if (!cmpHit.IsValid())
             {
@@ -322,10 +322,10 @@ namespace B_Core
             ResetDis();
             CalcAll_Stay();
             Cmp_ProbDis cmpProbDisStay = GetCmpStay(false);
-            // Both early exits read the distribution filled by CalcAll_Stay. Index 0 returns Stay
-            // without storing any comparison.
-            if (m_dProbDis[0] == 1) return ActPl.Stay;
-            if (m_dProbDis[1] == 1)
+            // Both early exits read the distribution filled by CalcAll_Stay. The bust slot returns
+            // Stay without storing any comparison.
+            if (m_dProbDis[cBustPos] == 1) return ActPl.Stay;
+            if (m_dProbDis[cBJPos] == 1)
             {
                 m_cmpStay = cmpProbDisStay;
                 if (!m_bInSplit)
@@ -446,8 +446,8 @@ namespace B_Core
             m_threadsBestAct = new infoBestActThread[cnt];
             for (i = 0; i < m_threadsBestAct.Length; i++) m_threadsBestAct[i] = null;
             // Indexed by sum 0..21; marks each sum a thread has already claimed.
-            m_bBestActDone = new bool[22];
-            for (i = 0; i < 22; i++) m_bBestActDone[i] = false;
+            m_bBestActDone = new bool[cProbDisCount];
+            for (i = 0; i < cProbDisCount; i++) m_bBestActDone[i] = false;
             return true;
         }//InitBestActThreadArray
 
@@ -541,10 +541,10 @@ namespace B_Core
             }//if
             if (!InitBestActThreadArray()) return null;
             Cmp_ProbDis cmpHit = new Cmp_ProbDis(0, 0, 0);
-            if (m_dProbDis[0] > 0d)
+            if (m_dProbDis[cBustPos] > 0d)
             {//62
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
-                cmpHit.Add(cmpBust, m_dProbDis[0]);//62
+                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);//62
             }//62
             int i = -1;
             for (i = 0; i < m_threadsBestAct.Length; i++)

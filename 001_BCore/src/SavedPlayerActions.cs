@@ -50,7 +50,7 @@ namespace B_Core
 
             // Matches only a shoe of one full 52-card deck minus exactly these three cards.
             // Anything else returns null so the caller computes the action.
-            if (cards2Hit.Count() != 52 - cardsPlayer.Count() - cardsDealer.Count())
+            if (cards2Hit.Count() != Cards.CardsCountInOneDeck() - cardsPlayer.Count() - cardsDealer.Count())
                 return null;
 
             int nKey = SavedPlayerActions.BuildDictKey(cardsPlayer.m_listCards[0].m_value,cardsPlayer.m_listCards[1].m_value,cardsDealer.m_listCards[0].m_value);

@@ -66,7 +66,7 @@ namespace B_App
         /// and ResizeBMPs leave them unchanged.
         /// </summary>
         protected float m_fRelSize = 1.0f;
-        protected int m_nXSize    = 1023;
+        protected int m_nXSize    = HWND_Mng.cXSize_100ptc;
 
         public const int cRDH_def_X = 535;
         public const int cRDH_def_Y = 739;
@@ -114,9 +114,9 @@ namespace B_App
         /// <summary>
         /// Instance thresholds, reset from the _def constants in the constructor.
         /// </summary>
-        protected float cMinSimilarity = 0.9f;
+        protected float cMinSimilarity = cMinSimilarity_def;
 
-        protected float cMinSimilarityPl = 0.8f;
+        protected float cMinSimilarityPl = cMinSimilarityPl_def;
 
         public enum GameState
         {
@@ -138,7 +138,7 @@ namespace B_App
         /// </summary>
         protected Point m_posDealerDelta = new Point(-131, -582);
         protected Point m_posDealer = new Point(0, 0);
-        protected Size m_sizeDealer = new Size(70, 35);
+        protected Size m_sizeDealer = m_sizeDealer_def;
 
         protected Point m_posPlayerDelta = new Point(-65, -319);
         protected Point m_posPlayer = new Point(0, 0);
@@ -196,8 +196,8 @@ namespace B_App
 
             float fSimilarity = 0.0f;
             String strMes = "";
-            // Starts at 2, matching cFirstBmpIdx, because the slots below it are null.
-            for (int i = 2; i < m_bmpPlayer_r.Length; i++)
+            // Starts at cFirstBmpIdx, because the slots below it are null.
+            for (int i = cFirstBmpIdx; i < m_bmpPlayer_r.Length; i++)
             {
                 String str = "";
 
