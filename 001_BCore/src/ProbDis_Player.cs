@@ -115,10 +115,10 @@ namespace B_Core
             }//for i
             // A bust adds the fixed result (1, 0, 0), weighted by the bust chance.
             if (m_dProbDis[cBustPos] > 0d)
-            {//62
+            {
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
-                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);//62
-            }//62
+                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);
+            }
             cmpHit = PerStake(cmpHit);
             if (!cmpStay.IsValid())
             {
@@ -192,10 +192,10 @@ namespace B_Core
                 cmpHit.Add(cmpChild, m_dProbDis[i]);
             }//for i
             if (m_dProbDis[cBustPos] > 0d)
-            {//62
+            {
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
-                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);//62
-            }//62
+                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);
+            }
             if (!cmpHit.IsValid())
             {
                 MessageBox.Show("(!cmpHit.IsValid())");
@@ -268,7 +268,7 @@ namespace B_Core
             if (!m_rules.m_bDAS)
             {
                 pd.m_bDoubleAllowed = false;
-            }//63
+            }
             // Split aces that may not be hit get exactly one card each.
             if (!m_rules.m_bHit_SplitAces && (m_cardsMy.m_listCards[0].m_valueBJ == 11)) 
             {
@@ -332,7 +332,7 @@ namespace B_Core
                 {
                     // The stay result on index 1 is scaled by m_dBJ_odd, except for split hands.
                     m_cmpStay.m_dFactor = m_rules.m_dBJ_odd;
-                }//63
+                }
                 SelectBestAction();
                 return m_actionBest;
             }//if
@@ -542,10 +542,10 @@ namespace B_Core
             if (!InitBestActThreadArray()) return null;
             Cmp_ProbDis cmpHit = new Cmp_ProbDis(0, 0, 0);
             if (m_dProbDis[cBustPos] > 0d)
-            {//62
+            {
                 Cmp_ProbDis cmpBust = new Cmp_ProbDis(1, 0, 0);
-                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);//62
-            }//62
+                cmpHit.Add(cmpBust, m_dProbDis[cBustPos]);
+            }
             int i = -1;
             for (i = 0; i < m_threadsBestAct.Length; i++)
             {
