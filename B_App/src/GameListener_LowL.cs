@@ -434,7 +434,7 @@ namespace B_App
 
             Rectangle rSS = SystemInformation.VirtualScreen;
            
-            bitmapsrc = new Bitmap(rSS.Width, SystemInformation.VirtualScreen.Height, PixelFormat.Format24bppRgb);
+            bitmapsrc = new Bitmap(rSS.Width, rSS.Height, PixelFormat.Format24bppRgb);
             grbitsrc = Graphics.FromImage(bitmapsrc);
             // Bitblt from the windows handle from desktop window into our bitmap
             grbitsrc.CopyFromScreen(0, 0, 0, 0, bitmapsrc.Size);
